@@ -75,8 +75,9 @@ public static class Play
         Add<Text>(weaponText, "text", "Current Weapon : hitscan");
 
         GameObject waveBar = Make("Wave Bar", null, 0, 4.5f);
-        Add<SpriteRenderer>(Make("Slider", waveBar, 0, 4.5f), "sprite", Art("wave bar"));
-        Add<HpBar>(waveBar, "sliderObj", GameObject.Find("Slider"));
+        GameObject slider = Make("Slider", waveBar, 0, 4.5f);
+        Add<SpriteRenderer>(slider, "sprite", Art("wave bar"));
+        Add<HpBar>(waveBar, "sliderObj", slider);
         Make("Enemy Container");
 
         GameObject[] enemies =
