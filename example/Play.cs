@@ -10,6 +10,7 @@ using UnityEngine.UI;
 public static class Play
 {
     const float FrameTime = 1f / 60;
+    static readonly int Hittable = LayerMask.NameToLayer("Hittable");
 
     public static void Main()
     {
@@ -28,11 +29,10 @@ public static class Play
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.NewScene();
-        int hittable = LayerMask.NameToLayer("Hittable");
 
         Camera mainCamera = Add<Camera>(Make("Main Camera"), "orthographicSize", 5f, "pixelWidth", 800, "pixelHeight", 600);
 
-        GameObject bullet = Prefab("Bullet", "Bullet", hittable);
+        GameObject bullet = Prefab("Bullet", "Bullet", Hittable);
         Add<Bullet>(bullet);
         Add<Rigidbody2D>(bullet);
         Add<CircleCollider2D>(bullet, "radius", 0.1f);
@@ -190,7 +190,7 @@ public static class Play
 
     static GameObject MakeEnemy(string name, int health, float attackDowntime, float movementSpeed, enemyPattern pattern, bool shoots, GameObject bulletPrefab)
     {
-        GameObject enemy = Prefab(name, "Enemy", LayerMask.NameToLayer("Hittable"));
+        GameObject enemy = Prefab(name, "Enemy", Hittable);
         Add<Enemy>(enemy, "health", health, "attackDowntime", attackDowntime, "MovementSpeed", movementSpeed, "pattern", pattern, "shoots", shoots, "bulletPrefab", bulletPrefab);
         Add<SpriteRenderer>(enemy, "sprite", Art(name.ToLower()));
         Add<CircleCollider2D>(enemy);

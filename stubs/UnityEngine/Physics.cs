@@ -87,10 +87,15 @@ namespace UnityEngine
                     continue;
                 }
                 Vector3 toCentre = obj.transform.position - origin;
-                float centre = toCentre.x * along.x + toCentre.y * along.y;
-                float halfChord2 = circle.radius * circle.radius - (toCentre.x * toCentre.x + toCentre.y * toCentre.y - centre * centre);
-                float enter = Math.Max(0, centre - (float)Math.Sqrt(halfChord2));
-                if (halfChord2 >= 0 && centre + Math.Sqrt(halfChord2) >= 0 && enter <= distance)
+                float centre = Dot(toCentre, along);
+                float halfChord2 = circle.radius * circle.radius - (Dot(toCentre, toCentre) - centre * centre);
+                if (halfChord2 < 0)
+                {
+                    continue;
+                }
+                float halfChord = (float)Math.Sqrt(halfChord2);
+                float enter = Math.Max(0, centre - halfChord);
+                if (centre + halfChord >= 0 && enter <= distance)
                 {
                     distance = enter;
                     nearest.transform = obj.transform;
@@ -163,7 +168,7 @@ namespace UnityEngine
                 Vector3 start = b.transform.position + points[i - 1];
                 Vector3 edge = (Vector3)points[i] - points[i - 1];
                 Vector3 toCentre = centre - start;
-                float t = Math.Clamp((toCentre.x * edge.x + toCentre.y * edge.y) / (edge.x * edge.x + edge.y * edge.y), 0, 1);
+                float t = Math.Clamp(Dot(toCentre, edge) / Dot(edge, edge), 0, 1);
                 if ((toCentre - edge * t).magnitude < circle.radius)
                 {
                     return true;
@@ -171,5 +176,7 @@ namespace UnityEngine
             }
             return false;
         }
+
+        static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y;
     }
 }
