@@ -47,7 +47,7 @@ public class Bullet : MonoBehaviour
         if (other.gameObject.tag == "Player" && !isFriendly) 
         {
             // A zero knockback vector makes Player.GetHit skip the push and the hurt flash.
-            other.gameObject.GetComponent<Player>().GetHit(damage, new Vector3(0, 0, 0));
+            other.gameObject.GetComponent<Player>().GetHit(damage, Vector3.zero);
             Destroy(gameObject);
         }
 

@@ -58,8 +58,8 @@ public class GameLogic : MonoBehaviour
                 // Destroy on a null reference does nothing, so the first R press only spawns the
                 // playtest objects.
                 Destroy(DEBUG_PLAYTEST_OBJS);
-                DEBUG_PLAYTEST_OBJS = Instantiate(DEBUG_PLAYTEST_PREFAB, new Vector3(0, 0, 0), Quaternion.identity);
-                _playerObj.transform.position = new Vector3(0, 0, 0);
+                DEBUG_PLAYTEST_OBJS = Instantiate(DEBUG_PLAYTEST_PREFAB, Vector3.zero, Quaternion.identity);
+                _playerObj.transform.position = Vector3.zero;
                 // Healing by 999 refills to maxHealth, since Heal clamps.
                 _player.Heal(999);
             }

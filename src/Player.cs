@@ -80,7 +80,7 @@ public class Player : MonoBehaviour
         //Some hardcoded hell but whatever
         if (_weaponEquiped.BulletType_ == 1) 
         {
-            _beamRenderer.color = new Color(1, 1, 1, 1);
+            _beamRenderer.color = Color.white;
             LayerMask mask = LayerMask.GetMask("Hittable");
             // Only objects on the Hittable layer, up to 100 units away, can stop the beam.
             RaycastHit2D hitscanBullet = Physics2D.Raycast(transform.position, _mouseDirection, 100, mask);
